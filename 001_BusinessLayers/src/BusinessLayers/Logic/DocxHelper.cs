@@ -1,0 +1,42 @@
+using System.IO;
+
+using DocumentFormat.OpenXml.Packaging;
+using DocumentFormat.OpenXml.Wordprocessing;
+
+namespace BusinessLayers.Logic
+{
+    /// <summary>
+    /// Reads the text of a Word document paragraph by paragraph.
+    /// </summary>
+    public class DocxHelper : Abstracts.IFileHelper
+    {
+        public string GetTextFromFile(string path)
+        {
+            string source = string.Empty;
+
+            try
+            {
+                // Open a WordprocessingDocument for editing using the filepath.
+                using (WordprocessingDocument wordprocessingDocument =
+                    WordprocessingDocument.Open(path, true))
+                {
+                    foreach (var docElement in wordprocessingDocument.MainDocumentPart.Document.Body.ChildElements)
+                    {
+                        // Only top-level paragraphs are read, so text inside tables and other body
+                        // elements is skipped.
+                        if (docElement is Paragraph
+                        )
+                        {
+                            source += docElement.InnerText + "\n";
+                        }
+                    }
+                }
+            }
+            catch (IOException)
+            {
+            }
+
+            return source;
+        }
+    }
+}

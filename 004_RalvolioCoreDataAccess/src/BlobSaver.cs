@@ -1,0 +1,23 @@
+using System.IO;
+using Ralvolio.Core.DataAccess;
+
+namespace Ralvolio.Core.DataAccess
+{
+    public static class BlobSaver
+    {
+        /// <summary>
+        /// Overwrites any existing file of that name. Always returns true; failures surface as
+        /// exceptions, and the streams are not closed if writing throws.
+        /// </summary>
+        public static bool Save(byte[] data, string fileName)
+        {
+            FileStream fs = new FileStream(fileName, FileMode.Create, FileAccess.Write);
+            BinaryWriter w = new BinaryWriter(fs);
+            w.Write(data);
+            w.Flush();
+            w.Close();
+            fs.Close();
+            return true;
+        }
+    }
+}
