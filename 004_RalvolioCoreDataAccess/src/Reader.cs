@@ -54,6 +54,8 @@ namespace Ralvolio.Core.DataAccess
 
 
             m_DataReader = m_Command.ExecuteReader();
+            // A new result starts before its first row, whatever the previous one reached.
+            m_ReaderIsEOF = false;
         }
 
         /// <summary>
@@ -87,7 +89,7 @@ namespace Ralvolio.Core.DataAccess
             {
                 DoExecute(query, parameters);
             }
-            catch (Exception e) // We dont care what exception Connection may throw. We just want to pass it.
+            catch (System.Exception e) // We dont care what exception Connection may throw. We just want to pass it.
             {
                 // Any failure while building or running the command disposes the Reader, so it
                 // cannot be used again after this throws.
@@ -126,7 +128,7 @@ namespace Ralvolio.Core.DataAccess
                 // for every value.
                 return m_ConnectionScope.Connection.FormatDbEntry(value);
             }
-            catch (Exception) // This happen at the end of an sql query (EOF)
+            catch (System.Exception) // This happen at the end of an sql query (EOF)
             {
                 return "";
             }
@@ -168,7 +170,7 @@ namespace Ralvolio.Core.DataAccess
             {
                 return m_DataReader.GetOrdinal(fieldName);
             }
-            catch (Exception) // This happen at the end of an sql query (EOF)
+            catch (System.Exception) // This happen at the end of an sql query (EOF)
             {
                 return -1;
             }
@@ -249,7 +251,7 @@ namespace Ralvolio.Core.DataAccess
                     m_ReaderIsEOF = true;
                 }
             }
-            catch (Exception e) // We dont care what exception Connection may throw. We just want to pass it.
+            catch (System.Exception e) // We dont care what exception Connection may throw. We just want to pass it.
             {
                 // The reader is marked as at end before rethrowing, so later accessors return
                 // their defaults instead of reading a broken stream.

@@ -57,7 +57,7 @@ namespace Ralvolio.Core.DataAccess
                     // RepositoryException.
                     return result.ToString();
                 }
-                catch (Exception e)
+                catch (System.Exception e)
                 {
                     throw new RepositoryException(e.Message, e);
                 }
@@ -84,7 +84,7 @@ namespace Ralvolio.Core.DataAccess
                     // RepositoryException.
                     return Convert.ToInt32(command.ExecuteScalar());
                 }
-                catch (Exception e)
+                catch (System.Exception e)
                 {
                     throw new RepositoryException(e.Message, e);
                 }
@@ -109,7 +109,7 @@ namespace Ralvolio.Core.DataAccess
                 {
                     return Convert.ToDouble(command.ExecuteScalar());
                 }
-                catch (Exception e)
+                catch (System.Exception e)
                 {
                     throw new RepositoryException(e.Message, e);
                 }
@@ -135,7 +135,7 @@ namespace Ralvolio.Core.DataAccess
                     // Any non-zero integer counts as true.
                     return Convert.ToInt32(command.ExecuteScalar()) != 0;
                 }
-                catch (Exception e)
+                catch (System.Exception e)
                 {
                     throw new RepositoryException(e.Message, e);
                 }
@@ -174,7 +174,7 @@ namespace Ralvolio.Core.DataAccess
                 {
                     return Convert.ToInt32(command.ExecuteScalar()) != 0;
                 }
-                catch (Exception e)
+                catch (System.Exception e)
                 {
                     throw new RepositoryException(e.Message, e);
                 }
@@ -210,7 +210,7 @@ namespace Ralvolio.Core.DataAccess
                 {
                     return Convert.ToInt32(command.ExecuteScalar()) != 0;
                 }
-                catch (Exception e)
+                catch (System.Exception e)
                 {
                     throw new RepositoryException(e.Message, e);
                 }
@@ -239,7 +239,7 @@ namespace Ralvolio.Core.DataAccess
                 {
                     command.ExecuteNonQuery();
                 }
-                catch (Exception e) // We dont care what exception Connection may throw. We just want to pass it.
+                catch (System.Exception e) // We dont care what exception Connection may throw. We just want to pass it.
                 {
                     throw new RepositoryException(e.Message, e);
                 }
@@ -268,7 +268,7 @@ namespace Ralvolio.Core.DataAccess
                 {
                     command.ExecuteNonQuery();
                 }
-                catch (Exception e) // We dont care what exception Connection may throw. We just want to pass it.
+                catch (System.Exception e) // We dont care what exception Connection may throw. We just want to pass it.
                 {
                     throw new RepositoryException(e.Message, e);
                 }
@@ -297,7 +297,7 @@ namespace Ralvolio.Core.DataAccess
                 {
                     command.ExecuteNonQuery();
                 }
-                catch (Exception e) // We dont care what exception Connection may throw. We just want to pass it.
+                catch (System.Exception e) // We dont care what exception Connection may throw. We just want to pass it.
                 {
                     throw new RepositoryException(e.Message, e);
                 }
@@ -327,7 +327,7 @@ namespace Ralvolio.Core.DataAccess
                 {
                     command.ExecuteNonQuery();
                 }
-                catch (Exception e) // We dont care what exception Connection may throw. We just want to pass it.
+                catch (System.Exception e) // We dont care what exception Connection may throw. We just want to pass it.
                 {
                     throw new RepositoryException(e.Message, e);
                 }
@@ -354,7 +354,7 @@ namespace Ralvolio.Core.DataAccess
                 {
                     command.ExecuteNonQuery();
                 }
-                catch (Exception e) // We dont care what exception Connection may throw. We just want to pass it.
+                catch (System.Exception e) // We dont care what exception Connection may throw. We just want to pass it.
                 {
                     throw new RepositoryException(e.Message, e);
                 }
@@ -381,7 +381,7 @@ namespace Ralvolio.Core.DataAccess
                 {
                     command.ExecuteNonQuery();
                 }
-                catch (Exception e) // We dont care what exception Connection may throw. We just want to pass it.
+                catch (System.Exception e) // We dont care what exception Connection may throw. We just want to pass it.
                 {
                     throw new RepositoryException(e.Message, e);
                 }
@@ -409,7 +409,7 @@ namespace Ralvolio.Core.DataAccess
                 {
                     command.ExecuteNonQuery();
                 }
-                catch (Exception e) // We dont care what exception Connection may throw. We just want to pass it.
+                catch (System.Exception e) // We dont care what exception Connection may throw. We just want to pass it.
                 {
                     throw new RepositoryException(e.Message, e);
                 }
@@ -438,7 +438,7 @@ namespace Ralvolio.Core.DataAccess
                 {
                     command.ExecuteNonQuery();
                 }
-                catch (Exception e) // We dont care what exception Connection may throw. We just want to pass it.
+                catch (System.Exception e) // We dont care what exception Connection may throw. We just want to pass it.
                 {
                     throw new RepositoryException(e.Message, e);
                 }
@@ -469,7 +469,7 @@ namespace Ralvolio.Core.DataAccess
                 {
                     command.ExecuteNonQuery();
                 }
-                catch (Exception e) // We dont care what exception Connection may throw. We just want to pass it.
+                catch (System.Exception e) // We dont care what exception Connection may throw. We just want to pass it.
                 {
                     throw new RepositoryException(e.Message, e);
                 }

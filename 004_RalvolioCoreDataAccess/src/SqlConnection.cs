@@ -36,7 +36,7 @@ namespace Ralvolio.Core.DataAccess
             {
                 m_Connection.Open();
             }
-            catch (Exception e)
+            catch (System.Exception e)
             {
                 // Open failures are wrapped, so callers see a SqlConnectionException whatever the
                 // provider throws.
@@ -69,7 +69,7 @@ namespace Ralvolio.Core.DataAccess
             {
                 Transaction = m_Connection.BeginTransaction();
             }
-            catch (Exception e)
+            catch (System.Exception e)
             {
                 throw new SqlConnectionException(e.Message, e);
             }
@@ -90,7 +90,7 @@ namespace Ralvolio.Core.DataAccess
                 // set and a rollback can still be tried.
                 Transaction = null;
             }
-            catch (Exception e)
+            catch (System.Exception e)
             {
                 throw new SqlConnectionException(e.Message, e);
             }
@@ -109,7 +109,7 @@ namespace Ralvolio.Core.DataAccess
                 Transaction.Dispose();
                 Transaction = null;
             }
-            catch (Exception e)
+            catch (System.Exception e)
             {
                 throw new SqlConnectionException(e.Message, e);
             }
@@ -129,7 +129,7 @@ namespace Ralvolio.Core.DataAccess
                 m_Connection.Close();
                 m_Connection.Open();
             }
-            catch (Exception e)
+            catch (System.Exception e)
             {
                 throw new SqlConnectionException(e.Message, e);
             }
@@ -175,7 +175,7 @@ namespace Ralvolio.Core.DataAccess
             {
                 return m_Connection.ServerVersion;
             }
-            catch (Exception e)
+            catch (System.Exception e)
             {
                 throw new SqlConnectionException(e.Message, e);
             }
@@ -187,7 +187,7 @@ namespace Ralvolio.Core.DataAccess
             {
                 m_Connection.Close();
             }
-            catch (Exception e)
+            catch (System.Exception e)
             {
                 throw new SqlConnectionException(e.Message, e);
             }

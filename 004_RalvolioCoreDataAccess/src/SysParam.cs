@@ -80,7 +80,7 @@ namespace Ralvolio.Core.DataAccess
 
                     return sysParams;
                 }
-                catch (Exception e)
+                catch (System.Exception e)
                 {
                     // Only the message is kept; the original exception is not passed on as the
                     // inner exception.
@@ -118,7 +118,7 @@ namespace Ralvolio.Core.DataAccess
                         return null;
                     }
                 }
-                catch (Exception e)
+                catch (System.Exception e)
                 {
                     throw new SysParamSerializerException(e.Message);
                 }
@@ -156,7 +156,7 @@ namespace Ralvolio.Core.DataAccess
                 {
                     command.ExecuteNonQuery();
                 }
-                catch (Exception e) // We dont care what exception Connection may throw. We just want to pass it.
+                catch (System.Exception e) // We dont care what exception Connection may throw. We just want to pass it.
                 {
                     throw new SysParamSerializerException(e.Message);
                 }

@@ -46,7 +46,7 @@ namespace Ralvolio.Core.DataAccess
                     return queryResult.ToString();
                 }
             }
-            catch (Exception e)
+            catch (System.Exception e)
             {
                 throw new WebSettingsException(e.Message, e);
             }

@@ -4,7 +4,7 @@
 # ralvolio on 127.0.0.1:5432). The schema itself is laid by schema.sql.
 set -euo pipefail
 version=$(ls /usr/lib/postgresql | sort -n | tail -1)
-pg_ctlcluster "$version" main start 2>/dev/null || true
+pg_ctlcluster "$version" main start >/dev/null 2>&1 || true
 for i in $(seq 1 30); do pg_isready -q -h 127.0.0.1 && break; sleep 1; done
 psql_postgres() { runuser -u postgres -- psql -v ON_ERROR_STOP=1 -qtA "$@"; }
 if [ -z "$(psql_postgres -c "SELECT 1 FROM pg_roles WHERE rolname = 'ralvolio'")" ]; then
