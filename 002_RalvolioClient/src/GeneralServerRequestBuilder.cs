@@ -48,4 +48,13 @@ namespace Ralvolio.Client
         /// <returns>The server response in a task to await.</returns>
         Task<GeneralServerResponse> DeleteAsync(string content);
     }
+
+    /// <summary>
+    /// Builds requests for any server path below the base URL.
+    /// </summary>
+    public class GeneralServerRequestBuilder : BaseRequestBuilder, IGeneralServerRequestBuilder {
+        public GeneralServerRequestBuilder (string requestUrl, IBaseClient client) : base (requestUrl, client) { }
+
+        public IGeneralServerRequest Request () { return new GeneralServerRequest (RequestUrl, Client); }
+    }
 }

@@ -20,4 +20,15 @@ namespace Ralvolio.Client
         /// <returns>The IMailDraftRequestBuilder</returns>
         IMailDraftRequestBuilder Draft { get; }
     }
+
+    /// <summary>
+    /// Builds the mail requests below ".../mail".
+    /// </summary>
+    public class MailRequestBuilder : BaseRequestBuilder, IMailRequestBuilder {
+        public MailRequestBuilder (string requestUrl, IBaseClient client) : base (requestUrl, client) { }
+
+        public IMailSendRequestBuilder Send => new MailSendRequestBuilder (AppendSegmentToRequestUrl ("send"), Client);
+
+        public IMailDraftRequestBuilder Draft => new MailDraftRequestBuilder (AppendSegmentToRequestUrl ("draft"), Client);
+    }
 }

@@ -1,4 +1,5 @@
 using System.Net.Http;
+using Microsoft.Graph;
 
 namespace Ralvolio.Client
 {
@@ -60,5 +61,30 @@ namespace Ralvolio.Client
         /// </summary>
         /// <returns>The IPartListAllowanceGroupsRequestBuilder</returns>
         IPartListAllowanceGroupsRequestBuilder AllowanceGroups { get; }
+    }
+
+    /// <summary>
+    /// Builds the part-list requests, each a segment below ".../part-list".
+    /// </summary>
+    public class PartListRequestBuilder : BaseRequestBuilder, IPartListRequestBuilder {
+        public PartListRequestBuilder (string requestUrl, IBaseClient client) : base (requestUrl, client) { }
+
+        public IPartListProductCollectionRequestBuilder ProductData => new PartListProductCollectionRequestBuilder (AppendSegmentToRequestUrl ("product-data"), Client);
+
+        public IPartListProductSearchRequestBuilder ProductSearch => new PartListProductSearchRequestBuilder (AppendSegmentToRequestUrl ("product-search"), Client);
+
+        public IPartListProductSearchShowColumnsRequestBuilder ProductSearchShowColumns => new PartListProductSearchShowColumnsRequestBuilder (AppendSegmentToRequestUrl ("product-search-show-columns"), Client);
+
+        public IPartListProductionProcessesRequestBuilder ProductionProcesses => new PartListProductionProcessesRequestBuilder (AppendSegmentToRequestUrl ("production-processes"), Client);
+
+        public IPartListMaterialGroupsRequestBuilder MaterialGroups => new PartListMaterialGroupsRequestBuilder (AppendSegmentToRequestUrl ("material-groups"), Client);
+
+        public IPartListProductionCodesRequestBuilder ProductionCodes => new PartListProductionCodesRequestBuilder (AppendSegmentToRequestUrl ("production-codes"), Client);
+
+        public IPartListUnitsRequestBuilder Units => new PartListUnitsRequestBuilder (AppendSegmentToRequestUrl ("units"), Client);
+
+        public IPartListUnitCalculationsRequestBuilder UnitCalculations => new PartListUnitCalculationsRequestBuilder (AppendSegmentToRequestUrl ("unit-calculations"), Client);
+
+        public IPartListAllowanceGroupsRequestBuilder AllowanceGroups => new PartListAllowanceGroupsRequestBuilder (AppendSegmentToRequestUrl ("allowance-groups"), Client);
     }
 }

@@ -36,4 +36,19 @@ namespace Ralvolio.Client
         /// <returns>The job cancel request builder.</returns>
         ITaskCancelRequestBuilder Cancel(string jobId);
     }
+
+    /// <summary>
+    /// Builds the task requests: the action is a segment below ".../tasks", followed by the task or job id.
+    /// </summary>
+    public class TaskRequestBuilder : BaseRequestBuilder, ITaskRequestBuilder {
+        public TaskRequestBuilder (string requestUrl, IBaseClient client) : base (requestUrl, client) { }
+
+        public ITaskEnqueueRequestBuilder Enqueue (string taskId) { return new TaskEnqueueRequestBuilder (AppendSegmentToRequestUrl ("enqueue/" + System.Uri.EscapeDataString (taskId)), Client); }
+
+        public ITaskStatusRequestBuilder Status (string jobId) { return new TaskStatusRequestBuilder (AppendSegmentToRequestUrl ("status/" + System.Uri.EscapeDataString (jobId)), Client); }
+
+        public ITaskJobsRequestBuilder Jobs (string taskId) { return new TaskJobsRequestBuilder (AppendSegmentToRequestUrl ("jobs/" + System.Uri.EscapeDataString (taskId)), Client); }
+
+        public ITaskCancelRequestBuilder Cancel (string jobId) { return new TaskCancelRequestBuilder (AppendSegmentToRequestUrl ("cancel/" + System.Uri.EscapeDataString (jobId)), Client); }
+    }
 }

@@ -30,4 +30,13 @@ namespace Ralvolio.Client
         /// <returns>the returned id in a task to await.</returns>
         Task<string> PostAsync(RalvolioMail mail);
     }
+
+    /// <summary>
+    /// Builds requests that save a mail as draft.
+    /// </summary>
+    public class MailDraftRequestBuilder : BaseRequestBuilder, IMailDraftRequestBuilder {
+        public MailDraftRequestBuilder (string requestUrl, IBaseClient client) : base (requestUrl, client) { }
+
+        public IMailDraftRequest Request (IEnumerable<Option> options) { return new MailDraftRequest (RequestUrl, Client, options); }
+    }
 }

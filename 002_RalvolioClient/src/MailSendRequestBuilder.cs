@@ -31,4 +31,13 @@ namespace Ralvolio.Client
         /// <returns>The task to await.</returns>
         Task PostAsync(RalvolioMail mail);
     }
+
+    /// <summary>
+    /// Builds requests that send a mail.
+    /// </summary>
+    public class MailSendRequestBuilder : BaseRequestBuilder, IMailSendRequestBuilder {
+        public MailSendRequestBuilder (string requestUrl, IBaseClient client) : base (requestUrl, client) { }
+
+        public IMailSendRequest Request (IEnumerable<Option> options) { return new MailSendRequest (RequestUrl, Client, options); }
+    }
 }

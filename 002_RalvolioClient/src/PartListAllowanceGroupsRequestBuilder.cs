@@ -29,4 +29,13 @@ namespace Ralvolio.Client
         /// <returns>The allowance group collection in a task to await.</returns>
         Task<List<AllowanceGroup>> GetAsync();
     }
+
+    /// <summary>
+    /// Builds requests for the allowance groups.
+    /// </summary>
+    public class PartListAllowanceGroupsRequestBuilder : BaseRequestBuilder, IPartListAllowanceGroupsRequestBuilder {
+        public PartListAllowanceGroupsRequestBuilder (string requestUrl, IBaseClient client) : base (requestUrl, client) { }
+
+        public IPartListAllowanceGroupsRequest Request () { return new PartListAllowanceGroupsRequest (RequestUrl, Client); }
+    }
 }

@@ -28,4 +28,13 @@ namespace Ralvolio.Client
         /// <returns>The material group collection in a task to await.</returns>
         Task<List<Dictionary<string, object>>> GetAsync();
     }
+
+    /// <summary>
+    /// Builds requests for the material groups.
+    /// </summary>
+    public class PartListMaterialGroupsRequestBuilder : BaseRequestBuilder, IPartListMaterialGroupsRequestBuilder {
+        public PartListMaterialGroupsRequestBuilder (string requestUrl, IBaseClient client) : base (requestUrl, client) { }
+
+        public IPartListMaterialGroupsRequest Request () { return new PartListMaterialGroupsRequest (RequestUrl, Client); }
+    }
 }

@@ -27,4 +27,13 @@ namespace Ralvolio.Client
         /// <returns>The product data result in a task to await.</returns>
         Task<Dictionary<string, object>> GetAsync();
     }
+
+    /// <summary>
+    /// Builds requests for the data of one product.
+    /// </summary>
+    public class PartListProductDataRequestBuilder : BaseRequestBuilder, IPartListProductDataRequestBuilder {
+        public PartListProductDataRequestBuilder (string requestUrl, IBaseClient client) : base (requestUrl, client) { }
+
+        public IPartListProductDataRequest Request () { return new PartListProductDataRequest (RequestUrl, Client); }
+    }
 }

@@ -27,4 +27,13 @@ namespace Ralvolio.Client
         /// <returns>The product data result in a task to await.</returns>
         Task<List<Dictionary<string, object>>> GetAsync();
     }
+
+    /// <summary>
+    /// Builds requests for the products that the search options find.
+    /// </summary>
+    public class PartListProductSearchRequestBuilder : BaseRequestBuilder, IPartListProductSearchRequestBuilder {
+        public PartListProductSearchRequestBuilder (string requestUrl, IBaseClient client) : base (requestUrl, client) { }
+
+        public IPartListProductSearchRequest Request (IEnumerable<Option> options) { return new PartListProductSearchRequest (RequestUrl, Client, options); }
+    }
 }

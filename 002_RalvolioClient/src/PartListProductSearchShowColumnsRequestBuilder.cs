@@ -28,4 +28,13 @@ namespace Ralvolio.Client
         /// <returns>The show columns result in a task to await.</returns>
         Task<List<Dictionary<string, string>>> GetAsync();
     }
+
+    /// <summary>
+    /// Builds requests for the columns that a product search shows.
+    /// </summary>
+    public class PartListProductSearchShowColumnsRequestBuilder : BaseRequestBuilder, IPartListProductSearchShowColumnsRequestBuilder {
+        public PartListProductSearchShowColumnsRequestBuilder (string requestUrl, IBaseClient client) : base (requestUrl, client) { }
+
+        public IPartListProductSearchShowColumnsRequest Request () { return new PartListProductSearchShowColumnsRequest (RequestUrl, Client); }
+    }
 }

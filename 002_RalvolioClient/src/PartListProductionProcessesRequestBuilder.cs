@@ -28,4 +28,13 @@ namespace Ralvolio.Client
         /// <returns>The Production process collection in a task to await.</returns>
         Task<List<Dictionary<string, object>>> GetAsync();
     }
+
+    /// <summary>
+    /// Builds requests for the production processes.
+    /// </summary>
+    public class PartListProductionProcessesRequestBuilder : BaseRequestBuilder, IPartListProductionProcessesRequestBuilder {
+        public PartListProductionProcessesRequestBuilder (string requestUrl, IBaseClient client) : base (requestUrl, client) { }
+
+        public IPartListProductionProcessesRequest Request () { return new PartListProductionProcessesRequest (RequestUrl, Client); }
+    }
 }

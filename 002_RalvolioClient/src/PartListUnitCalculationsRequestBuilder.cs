@@ -28,4 +28,13 @@ namespace Ralvolio.Client
         /// <returns>The baseunit data collection in a task to await.</returns>
         Task<List<Dictionary<string, object>>> GetAsync();
     }
+
+    /// <summary>
+    /// Builds requests for the unit calculations.
+    /// </summary>
+    public class PartListUnitCalculationsRequestBuilder : BaseRequestBuilder, IPartListUnitCalculationsRequestBuilder {
+        public PartListUnitCalculationsRequestBuilder (string requestUrl, IBaseClient client) : base (requestUrl, client) { }
+
+        public IPartListUnitCalculationsRequest Request () { return new PartListUnitCalculationsRequest (RequestUrl, Client); }
+    }
 }

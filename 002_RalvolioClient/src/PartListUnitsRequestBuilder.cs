@@ -28,4 +28,13 @@ namespace Ralvolio.Client
         /// <returns>The units data collection in a task to await.</returns>
         Task<List<Dictionary<string, object>>> GetAsync();
     }
+
+    /// <summary>
+    /// Builds requests for the units.
+    /// </summary>
+    public class PartListUnitsRequestBuilder : BaseRequestBuilder, IPartListUnitsRequestBuilder {
+        public PartListUnitsRequestBuilder (string requestUrl, IBaseClient client) : base (requestUrl, client) { }
+
+        public IPartListUnitsRequest Request () { return new PartListUnitsRequest (RequestUrl, Client); }
+    }
 }

@@ -28,4 +28,13 @@ namespace Ralvolio.Client
         /// <returns>The production code data collection in a task to await.</returns>
         Task<List<Dictionary<string, object>>> GetAsync();
     }
+
+    /// <summary>
+    /// Builds requests for the production codes.
+    /// </summary>
+    public class PartListProductionCodesRequestBuilder : BaseRequestBuilder, IPartListProductionCodesRequestBuilder {
+        public PartListProductionCodesRequestBuilder (string requestUrl, IBaseClient client) : base (requestUrl, client) { }
+
+        public IPartListProductionCodesRequest Request () { return new PartListProductionCodesRequest (RequestUrl, Client); }
+    }
 }

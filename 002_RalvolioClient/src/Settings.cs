@@ -27,4 +27,13 @@ namespace Ralvolio.Client
         /// <returns>The task to await.</returns>
         Task<Settings> GetAsync();
     }
+
+    /// <summary>
+    /// Builds requests for the server settings.
+    /// </summary>
+    public class SettingsRequestBuilder : BaseRequestBuilder, ISettingsRequestBuilder {
+        public SettingsRequestBuilder (string requestUrl, IBaseClient client) : base (requestUrl, client) { }
+
+        public ISettingsRequest Request () { return new SettingsRequest (RequestUrl, Client); }
+    }
 }

@@ -27,4 +27,13 @@ namespace Ralvolio.Client
         /// <returns>The task to await.</returns>
         Task DeleteAsync();
     }
+
+    /// <summary>
+    /// Builds requests that cancel one job.
+    /// </summary>
+    public class TaskCancelRequestBuilder : BaseRequestBuilder, ITaskCancelRequestBuilder {
+        public TaskCancelRequestBuilder (string requestUrl, IBaseClient client) : base (requestUrl, client) { }
+
+        public ITaskCancelRequest Request () { return new TaskCancelRequest (RequestUrl, Client); }
+    }
 }

@@ -31,4 +31,13 @@ namespace Ralvolio.Client
         /// <returns>The result string in the task to await.</returns>
         Task<string> PostAsync(string arguments);
     }
+
+    /// <summary>
+    /// Builds requests that queue a job of one task.
+    /// </summary>
+    public class TaskEnqueueRequestBuilder : BaseRequestBuilder, ITaskEnqueueRequestBuilder {
+        public TaskEnqueueRequestBuilder (string requestUrl, IBaseClient client) : base (requestUrl, client) { }
+
+        public ITaskEnqueueRequest Request (IEnumerable<Option> options) { return new TaskEnqueueRequest (RequestUrl, Client, options); }
+    }
 }

@@ -28,4 +28,13 @@ namespace Ralvolio.Client
         /// <returns>The list of jobIds task to await.</returns>
         Task<IEnumerable<string>> GetAsync();
     }
+
+    /// <summary>
+    /// Builds requests for the jobs of one task.
+    /// </summary>
+    public class TaskJobsRequestBuilder : BaseRequestBuilder, ITaskJobsRequestBuilder {
+        public TaskJobsRequestBuilder (string requestUrl, IBaseClient client) : base (requestUrl, client) { }
+
+        public ITaskJobsRequest Request () { return new TaskJobsRequest (RequestUrl, Client); }
+    }
 }
