@@ -16,15 +16,16 @@ namespace BusinessLayers.Comparers
         }
 
         /// <summary>
-        /// The stored sort direction is never applied, so the order is always ascending. Null
-        /// arguments throw.
+        /// Descending order reverses the comparison. Null arguments throw.
         /// </summary>
         public int Compare(object x, object y)
         {
             string xx = x.ToString();
             string yy = y.ToString();
 
-            return xx.CompareTo(yy);
+            var result = xx.CompareTo(yy);
+
+            return _listSortDirection == ListSortDirection.Descending ? -result : result;
         }
     }
 }
