@@ -1,0 +1,13 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="PdfToWordExample.WebForm1" %>
+<!DOCTYPE html>
+<html>
+<head runat="server">
+    <title>PDF to Word</title>
+</head>
+<body>
+    <form id="form1" runat="server" enctype="multipart/form-data">
+        <asp:FileUpload ID="fuloadpdf" runat="server" accept=".pdf" />
+        <asp:Button ID="btnConvertPdf" runat="server" Text="Convert to Word" OnClick="btnConvertPdf_OnClick" />
+    </form>
+</body>
+</html>
