@@ -60,7 +60,7 @@ namespace Ralvolio.Client.Gui.Controls
             {
                 await m_WebView.EnsureCoreWebView2Async(webViewEnvironment);
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 // If the web view cannot start, nothing is navigated and no source handler is
                 // attached, so the dialog stays empty until the user closes it.
