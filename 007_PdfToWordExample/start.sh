@@ -1,6 +1,6 @@
 #!/usr/bin/env bash
 # Builds the site and serves it on 127.0.0.1:PORT: fastcgi-mono-server4 runs the pages, nginx
-# in front of it. Word is the stand-in stubs/bin/WINWORD.EXE. Runs until stopped.
+# in front of it. Word is the stand-in stubs/commands/WINWORD.EXE. Runs until stopped.
 # Usage: ./start.sh PORT
 set -euo pipefail
 site="$(cd "$(dirname "$0")" && pwd)"
@@ -10,7 +10,7 @@ run="$(mktemp -d /tmp/pdftoword.XXXXXX)"
 
 dotnet build "$site/PdfToWordExample.csproj" -nologo -v quiet >&2
 
-export PATH="$site/../stubs/bin:$PATH"
+export PATH="$site/../stubs/commands:$PATH"
 export MONO_IOMAP=all
 fastcgi-mono-server4 /applications=/:"$site" /socket=tcp:127.0.0.1:$fastcgi_port >"$run/fastcgi.log" 2>&1 &
 fastcgi_pid=$!

@@ -81,7 +81,7 @@ namespace Ralvolio.Client.Tests
         public async Task PartListDataIsRead()
         {
             var partList = (await SignedInServiceClientAsync()).PartList;
-            Assert.Equal("Oak table", partList.ProductData[101].Request().GetAsync().Result["PD_NAME"].ToString());
+            Assert.Equal("Oak table", (await partList.ProductData[101].Request().GetAsync())["PD_NAME"].ToString());
             var chairs = await partList.ProductSearch.Request(new[] { new Option("PD_GROUP", "chairs") }).GetAsync();
             Assert.Equal(new[] { "Oak chair", "Beech chair" }, chairs.Select(p => p["PD_NAME"].ToString()));
             Assert.Equal("Name", (await partList.ProductSearchShowColumns.Request().GetAsync())[0]["label"]);
