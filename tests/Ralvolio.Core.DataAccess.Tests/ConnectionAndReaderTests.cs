@@ -57,6 +57,10 @@ namespace Ralvolio.Core.DataAccess.Tests
                 Assert.Throws<SqlConnectionException>(() => connection.CommitTransaction());
                 Assert.Throws<SqlConnectionException>(() => connection.RollbackTransaction());
 
+                var table = new System.Data.DataTable();
+                connection.CreateDataAdapter("SELECT ID FROM T_ITEMS").Fill(table);
+                Assert.Equal(2, Convert.ToInt32(table.Rows[0][0]));
+
                 connection.Close();
                 Assert.Equal(1, Convert.ToInt32(connection.CreateCommand("SELECT 1").ExecuteScalar()));
             }
@@ -131,6 +135,10 @@ namespace Ralvolio.Core.DataAccess.Tests
                 Assert.Equal(-1, reader.GetFieldIndex("id"));
                 reader.MoveNext();
                 Assert.True(reader.IsEOF());
+
+                m_Db.Run("DROP TABLE IF EXISTS T_CODES; CREATE TABLE T_CODES (ID integer, CODE varchar(20))");
+                reader.Execute("SELECT ID, CODE FROM T_CODES");
+                Assert.Equal(20, reader.GetMaxFieldLength(1));
 
                 reader.Execute("SELECT NAME FROM T_ITEMS WHERE ID = @Id", new Dictionary<string, object> { { "@Id", 2 } });
                 Assert.False(reader.IsEOF());
