@@ -85,7 +85,6 @@ namespace Microsoft.Graph
         GET,
         POST,
         PUT,
-        PATCH,
         DELETE
     }
 }

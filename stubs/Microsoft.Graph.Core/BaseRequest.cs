@@ -11,17 +11,11 @@ using System.Threading.Tasks;
 
 namespace Microsoft.Graph
 {
+    /// <summary>
+    /// The base of the request interfaces.
+    /// </summary>
     public interface IBaseRequest
     {
-        string ContentType { get; set; }
-
-        HttpMethods Method { get; }
-
-        string RequestUrl { get; }
-
-        IBaseClient Client { get; }
-
-        IList<Option> QueryOptions { get; }
     }
 
     /// <summary>
@@ -33,11 +27,13 @@ namespace Microsoft.Graph
     {
         private static readonly JsonSerializerOptions ms_JsonOptions = new JsonSerializerOptions(JsonSerializerDefaults.Web);
 
+        private readonly List<Option> m_QueryOptions;
+
         public BaseRequest(string requestUrl, IBaseClient client, IEnumerable<Option> options = null)
         {
             RequestUrl = requestUrl;
             Client = client;
-            QueryOptions = options?.ToList() ?? new List<Option>();
+            m_QueryOptions = options?.ToList() ?? new List<Option>();
         }
 
         public string ContentType { get; set; } = "application/json";
@@ -48,20 +44,17 @@ namespace Microsoft.Graph
 
         public IBaseClient Client { get; }
 
-        public IList<Option> QueryOptions { get; }
-
         /// <summary>
         /// The request URL with the options as query parameters, each name and value escaped.
         /// </summary>
-        public Uri GetRequestUri()
+        private Uri GetRequestUri()
         {
-            if (QueryOptions.Count == 0)
+            if (m_QueryOptions.Count == 0)
             {
                 return new Uri(RequestUrl);
             }
 
-            var query = string.Join("&", QueryOptions.Select(option => Uri.EscapeDataString(option.Name) + "=" + Uri.EscapeDataString(option.Value ?? "")));
-            return new Uri(RequestUrl + (RequestUrl.Contains("?") ? "&" : "?") + query);
+            return new Uri(RequestUrl + "?" + string.Join("&", m_QueryOptions.Select(option => Uri.EscapeDataString(option.Name) + "=" + Uri.EscapeDataString(option.Value ?? ""))));
         }
 
         public async Task SendAsync(object serializableObject, CancellationToken cancellationToken, HttpCompletionOption completionOption = HttpCompletionOption.ResponseContentRead)

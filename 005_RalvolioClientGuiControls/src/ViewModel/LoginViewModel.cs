@@ -150,6 +150,14 @@ namespace Ralvolio.Client.Gui.Controls.ViewModel
             }
         }
 
+        /// <summary>
+        /// AnErrorOccured followed by the error's message.
+        /// </summary>
+        private void ShowError(System.Exception e)
+        {
+            MessageBox.Show(m_Window, Strings.AnErrorOccured + Environment.NewLine + Environment.NewLine + e.Message, Strings.Information, MessageBoxButton.OK, MessageBoxImage.Error);
+        }
+
         private async Task OnLoadedAsync()
         {
             IsBusy = true;
@@ -223,7 +231,7 @@ namespace Ralvolio.Client.Gui.Controls.ViewModel
             }
             catch (System.Exception e)
             {
-                MessageBox.Show(m_Window, Strings.AnErrorOccured + Environment.NewLine + Environment.NewLine + e.Message, Strings.Information, MessageBoxButton.OK, MessageBoxImage.Error);
+                ShowError(e);
             }
             finally
             {
@@ -284,7 +292,7 @@ namespace Ralvolio.Client.Gui.Controls.ViewModel
             }
             catch (HttpRequestException e)
             {
-                MessageBox.Show(m_Window, Strings.AnErrorOccured + Environment.NewLine + Environment.NewLine + e.Message, Strings.Information, MessageBoxButton.OK, MessageBoxImage.Error);
+                ShowError(e);
             }
         }
     }

@@ -25,7 +25,6 @@ namespace Ralvolio.Core
 
             m_IsDisposed = true;
             DoDispose();
-            GC.SuppressFinalize(this);
         }
 
         /// <summary>
