@@ -11,5 +11,4 @@ if [ ${#missing[@]} -gt 0 ]; then
     DEBIAN_FRONTEND=noninteractive apt-get install -y "${missing[@]}"
 fi
 stubs/postgres/start.sh
-export MONO_IOMAP=all
 dotnet test Ralvolio.slnx

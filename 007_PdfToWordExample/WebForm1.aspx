@@ -5,8 +5,8 @@
     <title>PDF to Word</title>
 </head>
 <body>
-    <form id="form1" runat="server" enctype="multipart/form-data">
-        <asp:FileUpload ID="fuloadpdf" runat="server" accept=".pdf" />
+    <form id="form1" runat="server">
+        <asp:FileUpload ID="fuloadpdf" runat="server" />
         <asp:Button ID="btnConvertPdf" runat="server" Text="Convert to Word" OnClick="btnConvertPdf_OnClick" />
     </form>
 </body>

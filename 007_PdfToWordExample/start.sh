@@ -11,7 +11,6 @@ run="$(mktemp -d /tmp/pdftoword.XXXXXX)"
 dotnet build "$site/PdfToWordExample.csproj" -nologo -v quiet >&2
 
 export PATH="$site/../stubs/commands:$PATH"
-export MONO_IOMAP=all
 fastcgi-mono-server4 /applications=/:"$site" /socket=tcp:127.0.0.1:$fastcgi_port >"$run/fastcgi.log" 2>&1 &
 fastcgi_pid=$!
 trap 'kill $fastcgi_pid 2>/dev/null; rm -rf "$run"' EXIT

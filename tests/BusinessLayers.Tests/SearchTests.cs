@@ -1,7 +1,13 @@
+using System;
+using System.IO;
 using System.Linq;
 using BusinessLayer;
 using BusinessLayer.Antiplagiarism;
 using BusinessLayers.Enums;
+using BusinessLayers.Helpers;
+using BusinessLayers.Models;
+using DocumentFormat.OpenXml.Packaging;
+using DocumentFormat.OpenXml.Wordprocessing;
 using HtmlAgilityPack;
 using Xunit;
 
@@ -57,6 +63,17 @@ namespace BusinessLayers.Tests
             Assert.Equal(86, Assert.Single(partial).PercentageValue);
             // Whole words only: "Later astronomers " is 18 of 36 characters, exactly half, which is not enough.
             Assert.Empty(new AntyplagiateParserModel(Search("Later astronomers xxxxxxxx yyyyyyyyy")).GetPlagiarisms());
+
+            // Two paragraphs of a .docx, read and cleaned as the example does, match across the break.
+            var docx = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".docx");
+            using (var document = WordprocessingDocument.Create(docx, DocumentFormat.OpenXml.WordprocessingDocumentType.Document))
+            {
+                document.AddMainDocumentPart().Document = new Document(new Body(
+                    new Paragraph(new Run(new Text("green plants use sunlight to turn water and carbon dioxide into glucose and oxygen."))),
+                    new Paragraph(new Run(new Text("It takes place mainly in the leaves, inside the chloroplasts.")))));
+            }
+            var text = AntyplagiateParserModel.CleaningText(new ExtensionHelper().GetFileHelper(new FileModel { Path = docx }).GetTextFromFile(docx)).Trim();
+            Assert.Equal(new[] { Page("photosynthesis") + " 100" }, new AntyplagiateParserModel(Search(text)).GetPlagiarisms().Select(r => r.Link + " " + r.PercentageValue));
         }
 
         [Fact]
@@ -75,7 +92,7 @@ namespace BusinessLayers.Tests
             Assert.Equal(new[] { Page("kopernik"), Page("astronomy") }, model.GetMatchedLinksForSentence(nodes, "urodził się w Toruniu"));
 
             Assert.True(model.TextContainsOnWebSite("first\tsecond\r\nthird", "first second third".Replace(" third", "third")));
-            Assert.Equal("line one line two\n", AntyplagiateParserModel.CleaningText("line one\r\nline two\n"));
+            Assert.Equal("line one line two line three ", AntyplagiateParserModel.CleaningText("line one\r\nline two\rline three\n"));
         }
 
         [Fact]

@@ -74,14 +74,14 @@ namespace Ralvolio.Client.Gui.Controls.ViewModel
         public ICommand ShowQrCodeCommand { get; }
         public ICommand OpenBrowserCommand { get; }
 
-        private string m_Password = string.Empty;
+        private string m_Password;
         public string Password
         {
             get { return m_Password; }
             set { m_Password = value; OnPropertyChanged(nameof(Password)); }
         }
 
-        private string m_CompanyPassword = string.Empty;
+        private string m_CompanyPassword;
         public string CompanyPassword
         {
             get { return m_CompanyPassword; }

@@ -19,8 +19,8 @@ namespace BusinessLayer.Antiplagiarism
 
         public static string CleaningText(string text)
         {   
-            // Only CRLF pairs are turned into spaces; lone CR or LF stay.
-            text = Regex.Replace(text, @"(\r\n)", " ");
+            // Every line break (CRLF, a lone CR or a lone LF) is turned into one space.
+            text = Regex.Replace(text, @"(\r\n)|(\r)|(\n)", " ");
 
             return text;
         }
