@@ -25,7 +25,7 @@ namespace BusinessLayers.Tests
 {
     public class LogicTests
     {
-        private static string TempFile(string extension) => Path.Combine(Path.GetTempPath(), Guid.NewGuid() + extension);
+        internal static string TempFile(string extension) => Path.Combine(Path.GetTempPath(), Guid.NewGuid() + extension);
 
         [Fact]
         public void TextIsSplitIntoWordAlignedChunks()

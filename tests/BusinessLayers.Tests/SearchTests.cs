@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using System.Linq;
 using BusinessLayer;
 using BusinessLayer.Antiplagiarism;
@@ -65,7 +63,7 @@ namespace BusinessLayers.Tests
             Assert.Empty(new AntyplagiateParserModel(Search("Later astronomers xxxxxxxx yyyyyyyyy")).GetPlagiarisms());
 
             // Two paragraphs of a .docx, read and cleaned as the example does, match across the break.
-            var docx = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".docx");
+            var docx = LogicTests.TempFile(".docx");
             using (var document = WordprocessingDocument.Create(docx, DocumentFormat.OpenXml.WordprocessingDocumentType.Document))
             {
                 document.AddMainDocumentPart().Document = new Document(new Body(
