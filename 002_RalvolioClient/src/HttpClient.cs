@@ -78,7 +78,7 @@ namespace Ralvolio.Client {
             _ = DefaultRequestHeaders.UserAgent.TryParseAdd ("Ralvolio.Client/User-" + userName);
             DefaultRequestHeaders.Add ("FeatureFlag", FeatureFlag.AuthHandler.ToString ("x"));
 
-            // Checks the login state every 30 seconds for the life of the client; each check
+            // Checks the login state every 30 seconds until the client is disposed; each check
             // updates the status properties.
             m_CheckAuthorizationTimer = new System.Timers.Timer (TimeSpan.FromSeconds (30).TotalMilliseconds);
             m_CheckAuthorizationTimer.Elapsed += (x, e) => CheckAuthorizationStatusAsync ();
@@ -90,6 +90,11 @@ namespace Ralvolio.Client {
         /// IsAuthorizedAsync has already recorded the failure in the status properties.
         /// </summary>
         async void CheckAuthorizationStatusAsync () { try { _ = await IsAuthorizedAsync ().ConfigureAwait (false); } catch (System.Exception) { } }
+
+        /// <summary>
+        /// Stops and releases the authorization check timer with the client.
+        /// </summary>
+        protected override void Dispose (bool disposing) { if (disposing) { m_CheckAuthorizationTimer.Stop (); m_CheckAuthorizationTimer.Dispose (); } base.Dispose (disposing); }
 
         /// <summary>
         /// Setting the expiry to a day ago makes the cookie container stop sending the cookie.

@@ -144,10 +144,8 @@ namespace Ralvolio.Client {
                 // Only add the authentication cookie
                 if (!AddSavedCookiesToHttpClientHandler (httpClientHandler, applicationServerUrl)) DeleteSavedCookies ();
 
-#pragma warning disable CA5397
-            // Restricts the handler to TLS 1.1 and 1.2.
-            httpClientHandler.SslProtocols = SslProtocols.Tls11 | SslProtocols.Tls12;
-#pragma warning restore CA5397
+            // Restricts the handler to TLS 1.2.
+            httpClientHandler.SslProtocols = SslProtocols.Tls12;
 
             m_HttpClient = new HttpClient (userName, applicationServerUrl, httpClientHandler, m_SsoIdpIdentifierFilePath);
             // Periodic saving starts only when a cookie file already exists, so a session is

@@ -7,16 +7,22 @@ namespace Ralvolio.Core.DataAccess
     {
         /// <summary>
         /// Overwrites any existing file of that name. Always returns true; failures surface as
-        /// exceptions, and the streams are not closed if writing throws.
+        /// exceptions, and the streams are closed either way.
         /// </summary>
         public static bool Save(byte[] data, string fileName)
         {
             FileStream fs = new FileStream(fileName, FileMode.Create, FileAccess.Write);
             BinaryWriter w = new BinaryWriter(fs);
-            w.Write(data);
-            w.Flush();
-            w.Close();
-            fs.Close();
+            try
+            {
+                w.Write(data);
+                w.Flush();
+            }
+            finally
+            {
+                w.Close();
+                fs.Close();
+            }
             return true;
         }
     }

@@ -36,10 +36,10 @@ namespace Ralvolio.Core.DataAccess
                 {
                     var queryResult = command.ExecuteScalar();
 
-                    if (queryResult == null)
+                    if (queryResult == null || queryResult == DBNull.Value)
                     {
-                        // A NULL column comes back as DBNull rather than null, so for a missing
-                        // setting this returns an empty string, not null.
+                        // A NULL column comes back as DBNull rather than null; either way a
+                        // missing setting returns null.
                         return null;
                     }
 

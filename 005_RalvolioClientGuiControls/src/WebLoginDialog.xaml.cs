@@ -53,17 +53,17 @@ namespace Ralvolio.Client.Gui.Controls
             var ralvolio_login_dir = Path.Combine(m_EnvironmentPath, @"Ralvolio.Login");
             // Disables unused SmartScreen (client performance drawback, wrong 'Untrusted source' detection, 2023-12-06).
             var options = new CoreWebView2EnvironmentOptions("--disable-features=msSmartScreenProtection");
-            // The environment has to exist before the control is initialized, because the browser
-            // flags in the options only take effect through it.
-            var webViewEnvironment = await CoreWebView2Environment.CreateAsync(null, ralvolio_login_dir, options);
             try
             {
+                // The environment has to exist before the control is initialized, because the browser
+                // flags in the options only take effect through it.
+                var webViewEnvironment = await CoreWebView2Environment.CreateAsync(null, ralvolio_login_dir, options);
                 await m_WebView.EnsureCoreWebView2Async(webViewEnvironment);
             }
             catch (System.Exception)
             {
-                // If the web view cannot start, nothing is navigated and no source handler is
-                // attached, so the dialog stays empty until the user closes it.
+                // If the web view or its environment cannot start, nothing is navigated and no
+                // source handler is attached, so the dialog stays empty until the user closes it.
                 return;
             }
 

@@ -518,13 +518,25 @@ internal partial class Module1
                 {
                     continue;
                 }
+                // A file specification without an embedded file stream has nothing to write and is
+                // skipped.
+                org.apache.pdfbox.pdmodel.common.PDStream embeddedAttachmentStream = GetEmbeddedFile(fileSpec);
+                if (embeddedAttachmentStream == null)
+                {
+                    continue;
+                }
                 // FileOutputStream overwrites an existing file of the same name, so two
                 // attachments with the same name leave only the last one written.
                 java.io.FileOutputStream fileOutputStream = new java.io.FileOutputStream(outputFile);
-                org.apache.pdfbox.pdmodel.common.PDStream embeddedAttachmentStream = GetEmbeddedFile(fileSpec);
-                // getByteArray loads the whole attachment into memory before writing it.
-                fileOutputStream.write(embeddedAttachmentStream.getByteArray());
-                fileOutputStream.close();
+                try
+                {
+                    // getByteArray loads the whole attachment into memory before writing it.
+                    fileOutputStream.write(embeddedAttachmentStream.getByteArray());
+                }
+                finally
+                {
+                    fileOutputStream.close();
+                }
             }
         }
     }

@@ -37,27 +37,34 @@ namespace PdfToWordExample
                 // loading the pdf
                 doc = PDDocument.load(pdfFileName);
 
-                // creating an instance of PDFTextStripper class
-                PDFTextStripper stripper = new PDFTextStripper();
+                String text;
+                try
+                {
+                    // creating an instance of PDFTextStripper class
+                    PDFTextStripper stripper = new PDFTextStripper();
 
-                // the PDFSTripper object reads the whole
-                // PDF document, if we need read any specific
-                // portion of PDF document or in any specific sequence
-                // we need to implement our own logic
-                String text = stripper.getText(doc);
-
-                // closing the PDF document
-                doc.close();
+                    // the PDFSTripper object reads the whole
+                    // PDF document, if we need read any specific
+                    // portion of PDF document or in any specific sequence
+                    // we need to implement our own logic
+                    text = stripper.getText(doc);
+                }
+                finally
+                {
+                    // closing the PDF document, also when reading it throws
+                    doc.close();
+                }
 
                 string FileName = Server.MapPath("/docs/" + guid + ".doc");
 
                 // The output takes the .doc extension, although DocX writes its own document
                 // format into it.
-                var document = DocX.Create(FileName);
+                using (var document = DocX.Create(FileName))
+                {
+                    document.InsertParagraph(text);
 
-                document.InsertParagraph(text);
-
-                document.Save();
+                    document.Save();
+                }
 
                 // Word is started on the server machine, not in the user's browser.
                 System.Diagnostics.Process.Start("WINWORD.EXE", FileName);

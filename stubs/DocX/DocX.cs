@@ -10,7 +10,7 @@ namespace Novacode
     /// <summary>
     /// A Word document that is built in memory and written to its file by Save.
     /// </summary>
-    public class DocX
+    public class DocX : System.IDisposable
     {
         private readonly string m_FileName;
         private readonly List<Paragraph> m_Paragraphs = new List<Paragraph>();
@@ -49,6 +49,14 @@ namespace Novacode
             {
                 document.AddMainDocumentPart().Document = new Document(new Body(m_Paragraphs));
             }
+        }
+
+        /// <summary>
+        /// Drops the paragraphs that were built in memory.
+        /// </summary>
+        public void Dispose()
+        {
+            m_Paragraphs.Clear();
         }
     }
 }

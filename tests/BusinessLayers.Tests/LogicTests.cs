@@ -76,14 +76,23 @@ namespace BusinessLayers.Tests
             Assert.Equal(ExtensionEnum.NONE, helpers.GetExtension("notes.odt"));
             Assert.Equal(ExtensionEnum.NONE, helpers.GetExtension("README"));
             Assert.Null(helpers.GetFileHelper(new FileModel { Path = "notes.odt" }));
+
+            // A .docx that another program holds open is read and left as it was; a missing one throws.
+            var bytes = File.ReadAllBytes(docx);
+            using (new FileStream(docx, FileMode.Open, FileAccess.Read, FileShare.Read))
+            {
+                Assert.Equal("First paragraph.\nSecond paragraph.\n", new DocxHelper().GetTextFromFile(docx));
+            }
+            Assert.Equal(bytes, File.ReadAllBytes(docx));
+            Assert.Throws<FileNotFoundException>(() => new DocxHelper().GetTextFromFile(TempFile(".docx")));
         }
 
         [Fact]
-        public void Md5IsUppercaseHexOfTheAsciiText()
+        public void Md5IsUppercaseHexOfTheUtf8Text()
         {
             var hash = new Hash();
             Assert.Equal("900150983CD24FB0D6963F7D28E17F72", hash.CalculateMd5("abc"));
-            Assert.Equal(hash.CalculateMd5("za??"), hash.CalculateMd5("zażó"));
+            Assert.NotEqual(hash.CalculateMd5("za??"), hash.CalculateMd5("zażó"));
         }
 
         [Fact]

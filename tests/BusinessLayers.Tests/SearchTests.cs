@@ -1,4 +1,8 @@
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading.Tasks;
 using BusinessLayer;
 using BusinessLayer.Antiplagiarism;
 using BusinessLayers.Enums;
@@ -56,6 +60,11 @@ namespace BusinessLayers.Tests
             // The astronomy page holds the words up to "1473 ": 46 of 67 characters.
             Assert.Equal(new[] { Page("kopernik") + " 100", Page("astronomy") + " 68" }, results.Select(r => r.Link + " " + r.PercentageValue));
 
+            // A result page that answers with an error is left out; the others are still checked.
+            var search = Search(Sentence);
+            search.Html = search.Html.Replace("pages/astronomy", "pages/missing");
+            Assert.Equal(new[] { Page("kopernik") + " 100" }, new AntyplagiateParserModel(search).GetPlagiarisms().Select(r => r.Link + " " + r.PercentageValue));
+
             // The astronomy page holds "Later astronomers such as " of these 30 characters: 86 %.
             var partial = new AntyplagiateParserModel(Search("Later astronomers such as xxxx")).GetPlagiarisms();
             Assert.Equal(86, Assert.Single(partial).PercentageValue);
@@ -109,13 +118,31 @@ namespace BusinessLayers.Tests
         }
 
         [Fact]
-        public void PagesAreFetchedInIso88592AndStrippedOfMarkup()
+        public async Task PagesAreFetchedInTheirCharsetAndStrippedOfMarkup()
         {
             var source = BrowserHelper.GetSource(Page("wisla"));
             Assert.Contains("Wisła jest najdłuższą rzeką Polski.", source);
 
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var serving = listener.AcceptTcpClientAsync().ContinueWith(accepted =>
+            {
+                using (var client = accepted.Result)
+                {
+                    var stream = client.GetStream();
+                    stream.Read(new byte[4096], 0, 4096);
+                    var page = Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Type: text/html; charset=utf-8\r\nConnection: close\r\n\r\n")
+                        .Concat(Encoding.UTF8.GetBytes("<p>Zażółć gęślą jaźń</p>")).ToArray();
+                    stream.Write(page, 0, page.Length);
+                }
+            });
+            Assert.Equal("<p>Zażółć gęślą jaźń</p>", BrowserHelper.GetSource($"http://127.0.0.1:{((IPEndPoint)listener.LocalEndpoint).Port}/"));
+            await serving;
+            listener.Stop();
+
             Assert.Equal("Title a <strong>b</strong> c<em>d</em>",
                 BrowserHelper.RemoveUnwantedTags("<div><h1>Title</h1> <p>a <strong>b</strong> <span>c<em>d</em></span></p></div>"));
+            Assert.Equal("a <strong>b c <em>d e</em></strong>", BrowserHelper.RemoveUnwantedTags("<p>a <strong>b <span>c</span> <em>d <div>e</div></em></strong></p>"));
             Assert.Equal(string.Empty, BrowserHelper.RemoveUnwantedTags(null));
         }
     }

@@ -6,6 +6,7 @@ using System.Diagnostics;
 using System.Linq;
 using System.Net;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading;
 
 namespace BusinessLayer
@@ -25,11 +26,13 @@ namespace BusinessLayer
 
             using (WebClient client = new WebClient())
             {
-                // Code page 28592 is ISO-8859-2, so pages are decoded as Central European Latin
-                // text whatever charset they declare.
+                // Pages are decoded in the charset that the response declares; code page 28592,
+                // ISO-8859-2 (Central European Latin), is used for pages that declare none.
                 client.Encoding = Encoding.GetEncoding(28592);
 
-                source = client.DownloadString(url);
+                byte[] data = client.DownloadData(url);
+                string charset = Regex.Match(client.ResponseHeaders[HttpResponseHeader.ContentType] ?? string.Empty, @"charset=""?([\w.:-]+)", RegexOptions.IgnoreCase).Groups[1].Value;
+                source = (charset.Length > 0 ? Encoding.GetEncoding(charset) : client.Encoding).GetString(data);
 
                 // Entities are decoded after download, so the result is no longer valid HTML for
                 // later parsing.
@@ -80,6 +83,20 @@ namespace BusinessLayer
                     }
 
                     parentNode.RemoveChild(node);
+                }
+                else
+                {
+                    var childNodes = node.SelectNodes("./*|./text()");
+
+                    if (childNodes != null)
+                    {
+                        foreach (var child in childNodes)
+                        {
+                            // Children of kept tags are checked too, so a disallowed tag inside
+                            // strong, em or u is unwrapped as well.
+                            nodes.Enqueue(child);
+                        }
+                    }
                 }
             }
             

@@ -10,7 +10,7 @@ namespace BusinessLayers
     {
         const string LoggerSourceName = "Antyplagiat";
 
-        const string ApplicationsLogName = "Applications";
+        const string ApplicationsLogName = "Application";
 
         public static void LogInfo(string message)
         {

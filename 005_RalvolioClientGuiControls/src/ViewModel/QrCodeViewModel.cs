@@ -94,6 +94,7 @@ namespace Ralvolio.Client.Gui.Controls.ViewModel
         public RelayCommand CloseCommand { get; }
 
         private System.Timers.Timer m_Timer;
+        private readonly object m_TimerLock = new object();
         private TimeSpan m_QrCodeValidityTime;
         private TimeSpan m_ElapsedTime;
 
@@ -176,26 +177,36 @@ namespace Ralvolio.Client.Gui.Controls.ViewModel
         /// </summary>
         private void OnTimerElapsed(object sender, ElapsedEventArgs e)
         {
-            // Elapsed time is summed from the interval, not read from a clock, so late or skipped
-            // ticks make the countdown run slower than wall time.
-            m_ElapsedTime = m_ElapsedTime.Add(TimeSpan.FromMilliseconds(m_Timer.Interval));
-            // Example: with 120 s validity, after 20 ticks of 50 ms the rest is 119 s and the text
-            // shows 01:59.
-            TimeSpan restTime = m_QrCodeValidityTime - m_ElapsedTime;
-
-            // Once the rest reaches zero the timer is torn down and both code and countdown are
-            // hidden until the next load.
-            if (restTime > TimeSpan.Zero)
-            {                
-                CountdownText = GetFormattedCountDownText(restTime);
-            }
-            else
+            // Ticks run one at a time; a tick queued before its timer was stopped or replaced is
+            // dropped.
+            lock (m_TimerLock)
             {
-                m_Timer.Stop();
-                m_Timer.Dispose();
-                m_Timer = null;
-                ShowTimerText = false;
-                ShowQrCode = false;
+                if (sender != m_Timer)
+                {
+                    return;
+                }
+
+                // Elapsed time is summed from the interval, not read from a clock, so late or skipped
+                // ticks make the countdown run slower than wall time.
+                m_ElapsedTime = m_ElapsedTime.Add(TimeSpan.FromMilliseconds(m_Timer.Interval));
+                // Example: with 120 s validity, after 20 ticks of 50 ms the rest is 119 s and the text
+                // shows 01:59.
+                TimeSpan restTime = m_QrCodeValidityTime - m_ElapsedTime;
+
+                // Once the rest reaches zero the timer is torn down and both code and countdown are
+                // hidden until the next load.
+                if (restTime > TimeSpan.Zero)
+                {                
+                    CountdownText = GetFormattedCountDownText(restTime);
+                }
+                else
+                {
+                    m_Timer.Stop();
+                    m_Timer.Dispose();
+                    m_Timer = null;
+                    ShowTimerText = false;
+                    ShowQrCode = false;
+                }
             }
         }
     }

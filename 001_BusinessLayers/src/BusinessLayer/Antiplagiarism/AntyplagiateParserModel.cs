@@ -45,7 +45,16 @@ namespace BusinessLayer.Antiplagiarism
             foreach (var link in links)
             {
                 // No delay is passed, so the pages are fetched one after another with no pause.
-                string source = BrowserHelper.GetSource(link);
+                // A page that answers with an error or cannot be reached is left out.
+                string source;
+                try
+                {
+                    source = BrowserHelper.GetSource(link);
+                }
+                catch (WebException)
+                {
+                    continue;
+                }
                 
                 var percent = CheckInPercentageValue(source, sentence);
 

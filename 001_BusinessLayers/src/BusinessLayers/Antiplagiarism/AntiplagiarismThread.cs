@@ -13,20 +13,13 @@ namespace BusinessLayers.Antiplagiarism
 
         public void Enabled()
         {
-            // The check and the update are separate steps, so two concurrent calls can both pass
-            // the check and push the flag past 1.
-            if (0.Equals(isEnabled))
-            {
-                Interlocked.Add(ref isEnabled, 1);
-            }
+            // The check and the update are one atomic step, so the flag never passes 1.
+            Interlocked.CompareExchange(ref isEnabled, 1, 0);
         }
 
         public void Disabled()
         {
-            if (1.Equals(isEnabled))
-            {
-                Interlocked.Add(ref isEnabled, -1);
-            }
+            Interlocked.CompareExchange(ref isEnabled, 0, 1);
         }
 
         public bool IsEnabled()

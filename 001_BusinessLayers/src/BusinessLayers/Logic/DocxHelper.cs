@@ -16,9 +16,9 @@ namespace BusinessLayers.Logic
 
             try
             {
-                // Open a WordprocessingDocument for editing using the filepath.
+                // Open a WordprocessingDocument read-only using the filepath.
                 using (WordprocessingDocument wordprocessingDocument =
-                    WordprocessingDocument.Open(path, true))
+                    WordprocessingDocument.Open(path, false))
                 {
                     foreach (var docElement in wordprocessingDocument.MainDocumentPart.Document.Body.ChildElements)
                     {
@@ -34,6 +34,8 @@ namespace BusinessLayers.Logic
             }
             catch (IOException)
             {
+                // A missing or locked file reaches the caller, as with the other helpers.
+                throw;
             }
 
             return source;

@@ -12,10 +12,11 @@ namespace BusinessLayers.Logic
         {
             MD5 md5Hash = MD5.Create();
 
-            // ASCII encoding turns every non-ASCII character into '?', so texts that differ only
-            // in such characters hash the same.
-            byte[] bytBuff = Encoding.ASCII.GetBytes(input);
+            // UTF-8 keeps every character, so texts that differ only in accented letters hash
+            // differently.
+            byte[] bytBuff = Encoding.UTF8.GetBytes(input);
             byte[] data = md5Hash.ComputeHash(bytBuff);
+            md5Hash.Dispose();
             StringBuilder builder = new StringBuilder();
 
             foreach (byte t in data)

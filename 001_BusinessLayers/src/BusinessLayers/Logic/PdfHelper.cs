@@ -10,10 +10,17 @@ namespace BusinessLayers.Logic
     {
         public string GetTextFromFile(string path)
         {
-            // The loaded document is never closed, so it stays open after the text is returned.
+            // The loaded document is closed once its text is read, or when reading it throws.
             PDDocument doc = PDDocument.load(path);
-            PDFTextStripper stripper = new PDFTextStripper();
-            return stripper.getText(doc);
+            try
+            {
+                PDFTextStripper stripper = new PDFTextStripper();
+                return stripper.getText(doc);
+            }
+            finally
+            {
+                doc.close();
+            }
         }
     }
 }
