@@ -29,8 +29,8 @@ namespace PdfToWordExample.Tests
         public Site()
         {
             var dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
-            while (!Directory.Exists(Path.Combine(dir.FullName, "007_PdfToWordExample"))) dir = dir.Parent;
-            Folder = Path.Combine(dir.FullName, "007_PdfToWordExample");
+            while (!Directory.Exists(Path.Combine(dir.FullName, "PdfToWordExample"))) dir = dir.Parent;
+            Folder = Path.Combine(dir.FullName, "PdfToWordExample");
 
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
