@@ -6,17 +6,17 @@ internal partial class Module1
     [System.Runtime.CompilerServices.FixedAddressValueType]
     internal static int InitState;
     [System.Runtime.CompilerServices.FixedAddressValueType]
-    internal static b.Progress ExitProgress;
+    internal static CrtImplementationDetails.Progress ExitProgress;
     [System.Runtime.CompilerServices.FixedAddressValueType]
-    internal static b.Progress InitProgress;
+    internal static CrtImplementationDetails.Progress InitProgress;
     [System.Runtime.CompilerServices.FixedAddressValueType]
     internal static int ShutdownStarted;
     [System.Runtime.CompilerServices.FixedAddressValueType]
     internal static bool IsLoading;
     [System.Runtime.CompilerServices.FixedAddressValueType]
-    internal static b.Progress LoadProgressState;
+    internal static CrtImplementationDetails.Progress LoadProgressState;
     [System.Runtime.CompilerServices.FixedAddressValueType]
-    internal static b.Progress UnloadProgress;
+    internal static CrtImplementationDetails.Progress UnloadProgress;
     [System.Runtime.CompilerServices.FixedAddressValueType]
     internal static unsafe delegate*<void>* __onexitend_app_domain;
     [System.Runtime.CompilerServices.FixedAddressValueType]
@@ -230,13 +230,13 @@ internal partial class Module1
     static unsafe internal void ReleaseDocument(std.NativeBlock8B * f)
     {
         {
-            PdfToolsCLR.Document * r;
-            System.UInt64 t = (System.UInt64)(*(long *)f);
-            if (t != 0ul)
+            PdfToolsCLR.Document * document;
+            System.UInt64 address = (System.UInt64)(*(long *)f);
+            if (address != 0ul)
             {
-                r = (PdfToolsCLR.Document *)t;
-                gt(r);
-                delete((void *)r, (System.UInt64)48ul);
+                document = (PdfToolsCLR.Document *)address;
+                gt(document);
+                delete((void *)document, (System.UInt64)48ul);
             }
         }
     }
@@ -249,9 +249,9 @@ internal partial class Module1
     static unsafe internal org.apache.pdfbox.pdmodel.PDDocument ResolveDocument(aj * f)
     {
         {
-            System.IntPtr r = new System.IntPtr(*(long *)f);
-            System.Runtime.InteropServices.GCHandle t = (System.Runtime.InteropServices.GCHandle)r;
-            return (org.apache.pdfbox.pdmodel.PDDocument)t.Target;
+            System.IntPtr pointer = new System.IntPtr(*(long *)f);
+            System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)pointer;
+            return (org.apache.pdfbox.pdmodel.PDDocument)handle.Target;
         }
     }
     
@@ -259,9 +259,9 @@ internal partial class Module1
     static unsafe internal org.apache.pdfbox.pdmodel.PDDocument GetDocumentFromHandle(aj * f)
     {
         {
-            System.IntPtr r = new System.IntPtr(*(long *)f);
-            System.Runtime.InteropServices.GCHandle t = (System.Runtime.InteropServices.GCHandle)r;
-            return (org.apache.pdfbox.pdmodel.PDDocument)t.Target;
+            System.IntPtr pointer = new System.IntPtr(*(long *)f);
+            System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)pointer;
+            return (org.apache.pdfbox.pdmodel.PDDocument)handle.Target;
         }
     }
     
@@ -270,9 +270,9 @@ internal partial class Module1
     static unsafe internal void FreeHandle(aj * f)
     {
         {
-            System.IntPtr r = new System.IntPtr(*(long *)f);
-            System.Runtime.InteropServices.GCHandle t = (System.Runtime.InteropServices.GCHandle)r;
-            t.Free();
+            System.IntPtr pointer = new System.IntPtr(*(long *)f);
+            System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)pointer;
+            handle.Free();
             *(long *)f = 0L;
         }
     }
@@ -291,13 +291,13 @@ internal partial class Module1
     static unsafe internal void ReleaseDocumentImpl(std.ag * f)
     {
         {
-            PdfToolsCLR.Document.Impl * r;
-            System.UInt64 t = (System.UInt64)(*(long *)f);
-            if (t != 0ul)
+            PdfToolsCLR.Document.Impl * impl;
+            System.UInt64 address = (System.UInt64)(*(long *)f);
+            if (address != 0ul)
             {
-                r = (PdfToolsCLR.Document.Impl *)t;
-                FreeHandle((aj *)r);
-                delete((void *)r, (System.UInt64)8ul);
+                impl = (PdfToolsCLR.Document.Impl *)address;
+                FreeHandle((aj *)impl);
+                delete((void *)impl, (System.UInt64)8ul);
             }
         }
     }
@@ -337,7 +337,7 @@ internal partial class Module1
     }
     
     [return: System.Runtime.InteropServices.MarshalAsAttribute(System.Runtime.InteropServices.UnmanagedType.U1)]
-    static unsafe internal System.Boolean AreEqualHandles(boost.iterators.av * lhs, boost.iterators.av * rhs)
+    static unsafe internal System.Boolean AreHandlesDifferent(boost.iterators.av * lhs, boost.iterators.av * rhs)
     {
         {
             // Returns true when the two stored 64-bit values differ and false when they are equal.
@@ -360,24 +360,24 @@ internal partial class Module1
     {
         {
             *(long *)_Capacity = *(long *)_Capacity + 1L;
-            System.UInt64 f = (System.UInt64)(*(long *)_Capacity);
-            void * r;
+            System.UInt64 size = (System.UInt64)(*(long *)_Capacity);
+            void * buffer;
             // Requests of 4096 bytes or more take a separate allocation path from smaller ones,
             // and a request of zero returns null without allocating.
-            if (f >= 4096ul)
+            if (size >= 4096ul)
             {
-                r = it(f);
+                buffer = it(size);
             }
-            else if (f != 0ul)
+            else if (size != 0ul)
             {
-                r = (void *)Allocate(f);
+                buffer = (void *)Allocate(size);
             }
             else
             {
-                r = (void *)null;
+                buffer = (void *)null;
             }
             *(long *)_Capacity = *(long *)_Capacity + -1L;
-            return (System.SByte *)r;
+            return (System.SByte *)buffer;
         }
     }
     
@@ -392,21 +392,21 @@ internal partial class Module1
             {
                 fw();
             }
-            System.UInt64 r = _Count * 2ul;
-            void * t;
-            if (r >= 4096ul)
+            System.UInt64 size = _Count * 2ul;
+            void * buffer;
+            if (size >= 4096ul)
             {
-                t = it(r);
+                buffer = it(size);
             }
-            else if (r != 0ul)
+            else if (size != 0ul)
             {
-                t = (void *)Allocate(r);
+                buffer = (void *)Allocate(size);
             }
             else
             {
-                t = (void *)null;
+                buffer = (void *)null;
             }
-            return (System.Char *)t;
+            return (System.Char *)buffer;
         }
     }
     
@@ -574,22 +574,22 @@ internal partial class Module1
 
     internal static void ThrowHandlerException(System.Exception innerException, System.Exception nestedException)
     {
-        throw new b.ModuleLoadExceptionHandlerException("A nested exception occurred after the primary exception that caused the C++ module to fail to load.\n", innerException, nestedException);
+        throw new CrtImplementationDetails.ModuleLoadExceptionHandlerException("A nested exception occurred after the primary exception that caused the C++ module to fail to load.\n", innerException, nestedException);
     }
     
     internal static void ThrowModuleLoadException(string errorMessage)
     {
-        throw new b.ModuleLoadException(errorMessage);
+        throw new CrtImplementationDetails.ModuleLoadException(errorMessage);
     }
     
     internal static void ThrowModuleLoadException(string errorMessage, System.Exception innerException)
     {
-        throw new b.ModuleLoadException(errorMessage, innerException);
+        throw new CrtImplementationDetails.ModuleLoadException(errorMessage, innerException);
     }
     
     internal static void RegisterUninitializer(System.EventHandler handler)
     {
-        b.ModuleUninitializer._ModuleUninitializer.AddHandler(handler);
+        CrtImplementationDetails.ModuleUninitializer._ModuleUninitializer.AddHandler(handler);
     }
 
     [return: System.Runtime.InteropServices.MarshalAsAttribute(System.Runtime.InteropServices.UnmanagedType.U1)]
@@ -634,7 +634,7 @@ internal partial class Module1
     [return: System.Runtime.InteropServices.MarshalAsAttribute(System.Runtime.InteropServices.UnmanagedType.U1)]
     static internal bool IsProcessExiting()
     {
-        return ep;
+        return ProcessExiting;
     }
 
     static internal void ResetInitState()
@@ -654,26 +654,26 @@ internal partial class Module1
 
     static internal void ResetLoadProgress()
     {
-        LoadProgressState = (b.Progress)0;
+        LoadProgressState = (CrtImplementationDetails.Progress)0;
     }
 
     static internal void ResetExitProgress()
     {
-        ExitProgress = (b.Progress)0;
+        ExitProgress = (CrtImplementationDetails.Progress)0;
     }
 
     static internal void ResetUnloadProgress()
     {
-        UnloadProgress = (b.Progress)0;
+        UnloadProgress = (CrtImplementationDetails.Progress)0;
     }
 
     static internal void ResetInitProgress()
     {
-        InitProgress = (b.Progress)0;
+        InitProgress = (CrtImplementationDetails.Progress)0;
     }
 
     [System.Security.SecuritySafeCritical]
-    static unsafe internal void InitializeAppDomain(b.LanguageSupport * f)
+    static unsafe internal void InitializeAppDomain(CrtImplementationDetails.LanguageSupport * f)
     {
         {
             SetErrorMessage((ManagedHandle *)f, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
@@ -683,7 +683,7 @@ internal partial class Module1
 
     [System.Security.SecurityCritical()]
     [System.Diagnostics.DebuggerStepThrough()]
-    static unsafe internal void RegisterUnloadEvents(b.LanguageSupport * f)
+    static unsafe internal void RegisterUnloadEvents(CrtImplementationDetails.LanguageSupport * f)
     {
         {
             SetErrorMessage((ManagedHandle *)f, "The C++ module failed to load during registration for the unload events.\n");
@@ -727,10 +727,10 @@ internal partial class Module1
         {
             // The counter is decremented before the exit callbacks run, and the final cleanup runs
             // only when this was the last holder.
-            System.Boolean b_1 = System.Threading.Interlocked.Decrement(ref es) == 0;
+            System.Boolean isLastLoad = System.Threading.Interlocked.Decrement(ref LoadCount) == 0;
             RunAppExit();
 
-            if (b_1)
+            if (isLastLoad)
             {
                 kl();
             }
@@ -740,28 +740,28 @@ internal partial class Module1
     [System.Runtime.ConstrainedExecution.ReliabilityContract(System.Runtime.ConstrainedExecution.Consistency.WillNotCorruptState, System.Runtime.ConstrainedExecution.Cer.Success)]
     [System.Diagnostics.DebuggerStepThrough()]
     [System.Security.SecurityCritical]
-    static unsafe internal void HandleUnloadFailure(b.LanguageSupport * f, System.Exception innerException)
+    static unsafe internal void HandleUnloadFailure(CrtImplementationDetails.LanguageSupport * f, System.Exception innerException)
     {
         // A failure during the unload cleanup is wrapped together with the load failure, so
         // neither exception is lost.
         try
         {
-            System.Boolean d_1 = System.Threading.Interlocked.Decrement(ref es) == 0;
+            System.Boolean isLastLoad = System.Threading.Interlocked.Decrement(ref LoadCount) == 0;
             RunAppExit();
 
-            if (d_1)
+            if (isLastLoad)
             {
                 kl();
             }
         }
-        catch (System.Exception _exception_1)
+        catch (System.Exception exception)
         {
-            ThrowHandlerException(innerException, _exception_1);
+            ThrowHandlerException(innerException, exception);
         }
     }
 
     [System.Security.SecurityCritical]
-    static unsafe internal b.LanguageSupport * CreateLanguageSupport(b.LanguageSupport * f)
+    static unsafe internal CrtImplementationDetails.LanguageSupport * CreateLanguageSupport(CrtImplementationDetails.LanguageSupport * f)
     {
         {
             AllocateHandle((ManagedHandle *)f);
@@ -770,22 +770,22 @@ internal partial class Module1
     }
 
     [System.Security.SecurityCritical]
-    static unsafe internal void DisposeLanguageSupport(b.LanguageSupport * f)
+    static unsafe internal void DisposeLanguageSupport(CrtImplementationDetails.LanguageSupport * f)
     {
         {
-            FreeHandleBj((ManagedHandle *)f);
+            FreeHandle((ManagedHandle *)f);
         }
     }
 
     [System.Diagnostics.DebuggerStepThrough()]
     [System.Security.SecurityCritical()]
     [System.Runtime.ConstrainedExecution.ReliabilityContract(System.Runtime.ConstrainedExecution.Consistency.WillNotCorruptState, System.Runtime.ConstrainedExecution.Cer.Success)]
-    static unsafe internal void LoadModule(b.LanguageSupport * f)
+    static unsafe internal void LoadModule(CrtImplementationDetails.LanguageSupport * f)
     {
-        System.Boolean r = false;
+        System.Boolean incremented = false;
 
         // The increment is made inside a finally block of a constrained region so that it cannot
-        // be cut short by a thread abort; r records whether the increment took place.
+        // be cut short by a thread abort; incremented records whether the increment took place.
         System.Runtime.CompilerServices.RuntimeHelpers.PrepareConstrainedRegions();
         try
         {
@@ -799,20 +799,20 @@ internal partial class Module1
             }
             finally
             {
-                System.Threading.Interlocked.Increment(ref es);
-                r = true;
+                System.Threading.Interlocked.Increment(ref LoadCount);
+                incremented = true;
             }
             ki(f);
         }
-        catch (System.Exception _exception_1)
+        catch (System.Exception exception)
         {
             // The counter is rolled back only if it was raised, then the load error is rethrown
             // with the message stored in the handle.
-            if (r)
+            if (incremented)
             {
-                HandleUnloadFailure(f, _exception_1);
+                HandleUnloadFailure(f, exception);
             }
-            ThrowModuleLoadException(GetErrorMessage((ManagedHandle *)f), _exception_1);
+            ThrowModuleLoadException(GetErrorMessage((ManagedHandle *)f), exception);
         }
     }
 
@@ -820,29 +820,29 @@ internal partial class Module1
     static unsafe internal System.String GetErrorMessage(ManagedHandle * f)
     {
         {
-            System.IntPtr r = new System.IntPtr(*(long *)f);
-            System.Runtime.InteropServices.GCHandle t = (System.Runtime.InteropServices.GCHandle)r;
-            return (System.String)t.Target;
+            System.IntPtr pointer = new System.IntPtr(*(long *)f);
+            System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)pointer;
+            return (System.String)handle.Target;
         }
     }
 
     [System.Diagnostics.DebuggerStepThrough()]
     [System.Security.SecurityCritical()]
-    static unsafe internal ManagedHandle * SetErrorMessage(ManagedHandle * f, System.String t)
+    static unsafe internal ManagedHandle * SetErrorMessage(ManagedHandle * f, System.String message)
     {
-        System.IntPtr r = new System.IntPtr(*(long *)f);
-        System.Runtime.InteropServices.GCHandle a = (System.Runtime.InteropServices.GCHandle)r;
-        a.Target = (System.Object)t;
+        System.IntPtr pointer = new System.IntPtr(*(long *)f);
+        System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)pointer;
+        handle.Target = message;
         return f;
     }
 
     [System.Diagnostics.DebuggerStepThrough()]
     [System.Security.SecurityCritical()]
-    static unsafe internal void FreeHandleBj(ManagedHandle * f)
+    static unsafe internal void FreeHandle(ManagedHandle * f)
     {
-        System.IntPtr r = new System.IntPtr(*(long *)f);
-        System.Runtime.InteropServices.GCHandle t = (System.Runtime.InteropServices.GCHandle)r;
-        t.Free();
+        System.IntPtr pointer = new System.IntPtr(*(long *)f);
+        System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)pointer;
+        handle.Free();
         *(long *)f = 0L;
     }
 
@@ -851,8 +851,8 @@ internal partial class Module1
     static unsafe internal ManagedHandle * AllocateHandle(ManagedHandle * f)
     {
         // Allocates a handle with a null target; the error-message setters fill the target later.
-        System.IntPtr r = (System.IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(null);
-        *(long *)f = (long)r.ToPointer();
+        System.IntPtr pointer = (System.IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(null);
+        *(long *)f = (long)pointer.ToPointer();
         return f;
     }
 
@@ -863,8 +863,8 @@ internal partial class Module1
         {
             if (ContextHandle != (void *)null)
             {
-                System.IntPtr r = new System.IntPtr(ContextHandle);
-                return (System.ValueType)System.Runtime.InteropServices.GCHandle.FromIntPtr(r);
+                System.IntPtr pointer = new System.IntPtr(ContextHandle);
+                return (System.ValueType)System.Runtime.InteropServices.GCHandle.FromIntPtr(pointer);
             }
             return null;
         }
@@ -954,38 +954,34 @@ internal partial class Module1
     [System.Security.SecurityCritical()]
     static unsafe internal System.Int32 _initatexit_m()
     {
-        System.Boolean r_1 = true;
+        System.Int32 result = 0;
 
-        System.Int32 retval_1 = 0;
-
-        if (EnterLock() == r_1)
+        if (EnterLock())
         {
             // 256 bytes hold 32 eight-byte function pointers, which is why the list size is set to
             // 32; begin and end start equal, meaning the list is empty.
-            System.IntPtr array_1 = System.Runtime.InteropServices.Marshal.AllocHGlobal(256);
+            System.IntPtr exitList = System.Runtime.InteropServices.Marshal.AllocHGlobal(256);
             // The list pointer is stored encoded and has to be decoded with DecodePointer before
             // it is used.
-            fj = (delegate*<void>*)EncodePointer(array_1.ToPointer());
-            fn = fj;
-            fk = 32;
-            retval_1 = 1;
+            __onexitbegin_m = (delegate*<void>*)EncodePointer(exitList.ToPointer());
+            __onexitend_m = __onexitbegin_m;
+            __exit_list_size_m = 32;
+            result = 1;
         }
 
-        return retval_1;
+        return result;
     }
 
     [System.Diagnostics.DebuggerStepThrough()]
     [System.Security.SecurityCritical()]
     static unsafe internal System.Int32 _initatexit_app_domain()
     {
-        System.Boolean boolean_1 = true;
-
-        if (EnterLock() == boolean_1)
+        if (EnterLock())
         {
-            System.IntPtr array_1 = System.Runtime.InteropServices.Marshal.AllocHGlobal(256);
+            System.IntPtr exitList = System.Runtime.InteropServices.Marshal.AllocHGlobal(256);
             // Same layout as the process-wide list: 256 bytes for 32 entries, stored encoded, with
             // begin and end equal while empty.
-            __onexitbegin_app_domain = (delegate*<void>*)EncodePointer(array_1.ToPointer());
+            __onexitbegin_app_domain = (delegate*<void>*)EncodePointer(exitList.ToPointer());
             __onexitend_app_domain = __onexitbegin_app_domain;
             __exit_list_size_app_domain = 32;
         }
@@ -997,7 +993,7 @@ internal partial class Module1
     [System.Diagnostics.DebuggerStepThrough()]
     static internal System.ModuleHandle GetThisModuleHandle()
     {
-        return typeof(b.ThisModule).Module.ModuleHandle;
+        return typeof(CrtImplementationDetails.ThisModule).Module.ModuleHandle;
     }
 
     [System.Diagnostics.DebuggerStepThrough()]
