@@ -74,30 +74,30 @@ namespace BusinessLayer
 
             // Depends on Google markup where result anchors sit directly under h3 elements with
             // class "r"; other markup gives no links.
-            var asd = htmlSource.DocumentNode.Descendants()
+            var anchors = htmlSource.DocumentNode.Descendants()
                         .Where(elem => elem.ParentNode.Name == "h3" && elem.ParentNode.Attributes["class"] != null && elem.ParentNode.Attributes["class"].Value == "r"
                         && elem.Name == "a" && elem.Attributes["href"] != null)
                         .ToList();
 
             // The first branch stops at the first '&'; the second takes the rest of the text when
             // the first does not match from the same point.
-            Regex r = new Regex(@"(http[^&]*)|(http[^&]*?.*)");
-            foreach (var item in asd)
+            Regex regex = new Regex(@"(http[^&]*)|(http[^&]*?.*)");
+            foreach (var item in anchors)
             {
-                var uyy = WebUtility.UrlDecode(item.Attributes["href"].Value);
+                var href = WebUtility.UrlDecode(item.Attributes["href"].Value);
 
-                var s11 = r.Match(uyy);
+                var match = regex.Match(href);
 
-                if (s11.Success)
+                if (match.Success)
                 {
-                    if (!string.IsNullOrWhiteSpace(s11.Groups[1].Value))
+                    if (!string.IsNullOrWhiteSpace(match.Groups[1].Value))
                     {
-                        result.Add(s11.Groups[1].Value);
+                        result.Add(match.Groups[1].Value);
                     }
 
-                    if (!string.IsNullOrWhiteSpace(s11.Groups[2].Value))
+                    if (!string.IsNullOrWhiteSpace(match.Groups[2].Value))
                     {
-                        result.Add(s11.Groups[2].Value);
+                        result.Add(match.Groups[2].Value);
                     }
                 }
 
@@ -112,23 +112,23 @@ namespace BusinessLayer
             // first '&'.
             Regex regex = new Regex(@"((http|https).*\??)");
 
-            var m7 = regex.Match(href);
+            var match = regex.Match(href);
 
-            if (!m7.Success)
+            if (!match.Success)
                 return null;
 
-            string res1 = m7.Groups[0].Value;
+            string link = match.Groups[0].Value;
 
-            var index11 = res1.IndexOf("&");
+            var ampersandIndex = link.IndexOf("&");
 
             // An '&' at index 0 is left in place, since only positive indexes trigger the cut.
-            if (index11 > 0)
+            if (ampersandIndex > 0)
             {
-                res1 = res1.Substring(0, index11);
+                link = link.Substring(0, ampersandIndex);
             }
 
             // Spaces are removed because they can appear inside decoded links.
-            return res1.Replace(" ", string.Empty);
+            return link.Replace(" ", string.Empty);
         }
 
         public string ExtractLinkFromHtmlNode(HtmlNode node)

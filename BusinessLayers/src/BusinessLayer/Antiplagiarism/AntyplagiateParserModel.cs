@@ -71,14 +71,13 @@ namespace BusinessLayer.Antiplagiarism
 
         public bool TextContainsOnWebSite(string source, string text)
         {
-            var copy = string.Copy(text);
             // Tabs become spaces and line breaks are removed, so words split across lines are
             // joined with no space between them.
             source = Regex.Replace(source, @"(\t)", " ");
             source = Regex.Replace(source, @"(\n)|(\r)", "");
             source = Regex.Replace(source, @"\s"," ");
 
-            return source.CaseInsensitiveContains(copy, StringComparison.CurrentCultureIgnoreCase);
+            return source.CaseInsensitiveContains(text, StringComparison.CurrentCultureIgnoreCase);
         }
 
         public HtmlNode[] GetNodesFromTextAboveLinkInSearcher(string html)

@@ -20,10 +20,10 @@ namespace BusinessLayers.Comparers
         /// </summary>
         public int Compare(object x, object y)
         {
-            string xx = x.ToString();
-            string yy = y.ToString();
+            string xText = x.ToString();
+            string yText = y.ToString();
 
-            var result = xx.CompareTo(yy);
+            var result = xText.CompareTo(yText);
 
             return _listSortDirection == ListSortDirection.Descending ? -result : result;
         }

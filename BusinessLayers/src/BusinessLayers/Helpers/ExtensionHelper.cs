@@ -15,9 +15,9 @@ namespace BusinessLayers.Helpers
         public ExtensionEnum GetExtension(string fileName)
         {
             // Matching ignores case, so ".PDF" and ".pdf" are treated the same.
-            var fileExtend = Path.GetExtension(fileName).ToLower();
+            var extension = Path.GetExtension(fileName).ToLower();
 
-            switch (fileExtend)
+            switch (extension)
             {
                 case ".txt":
                     return ExtensionEnum.TXT;

@@ -1,5 +1,3 @@
-using System.IO;
-
 using DocumentFormat.OpenXml.Packaging;
 using DocumentFormat.OpenXml.Wordprocessing;
 
@@ -14,28 +12,20 @@ namespace BusinessLayers.Logic
         {
             string source = string.Empty;
 
-            try
+            // Open a WordprocessingDocument read-only using the filepath. A missing or locked
+            // file reaches the caller, as with the other helpers.
+            using (WordprocessingDocument wordprocessingDocument =
+                WordprocessingDocument.Open(path, false))
             {
-                // Open a WordprocessingDocument read-only using the filepath.
-                using (WordprocessingDocument wordprocessingDocument =
-                    WordprocessingDocument.Open(path, false))
+                foreach (var docElement in wordprocessingDocument.MainDocumentPart.Document.Body.ChildElements)
                 {
-                    foreach (var docElement in wordprocessingDocument.MainDocumentPart.Document.Body.ChildElements)
+                    // Only top-level paragraphs are read, so text inside tables and other body
+                    // elements is skipped.
+                    if (docElement is Paragraph)
                     {
-                        // Only top-level paragraphs are read, so text inside tables and other body
-                        // elements is skipped.
-                        if (docElement is Paragraph
-                        )
-                        {
-                            source += docElement.InnerText + "\n";
-                        }
+                        source += docElement.InnerText + "\n";
                     }
                 }
-            }
-            catch (IOException)
-            {
-                // A missing or locked file reaches the caller, as with the other helpers.
-                throw;
             }
 
             return source;
