@@ -38,7 +38,7 @@ namespace Ralvolio.Client
         private static string BuildExceptionMessage(Microsoft.Graph.ServiceException serviceException)
         {
             var exceptionMessage = string.Empty;
-            for (var exc = ((System.Exception) serviceException).InnerException; exc != null; exc = exc.InnerException)
+            for (var exc = serviceException.InnerException; exc != null; exc = exc.InnerException)
             {
                 // Each message is prefixed with a line break, so a non-empty result always starts
                 // with one.

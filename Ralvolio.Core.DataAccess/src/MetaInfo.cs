@@ -104,7 +104,7 @@ namespace Ralvolio.Core.DataAccess
                 case 5: return ColumnType.eInt;
                 case 6: return ColumnType.eFloat;
                 case 7: return ColumnType.eFloat;
-                case 9: return ColumnType.eDateTime; ;
+                case 9: return ColumnType.eDateTime;
                 case 11: return ColumnType.eDateTime;
                 case 12: return ColumnType.eVarchar;
                 default: return ColumnType.eUnknown;

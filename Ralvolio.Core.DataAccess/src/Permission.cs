@@ -176,10 +176,10 @@ namespace Ralvolio.Core.DataAccess
             // CreateCommand as they are.
             Dictionary<string, object> parameters = new Dictionary<string, object>()
             {
-                { "@Type", (Object)type },
+                { "@Type", type },
                 { "@ProgramName", programName },
-                { "@PermissionNumber", (Object)permissionNumber },
-                { "@UserId", (Object)userId }
+                { "@PermissionNumber", permissionNumber },
+                { "@UserId", userId }
             };
             using (IConnectionScope connectionScope = m_ConnectionScopeProvider.CreateConnectionScope(false))
             {
