@@ -677,7 +677,7 @@ internal partial class Module1
     {
         {
             SetErrorMessage((ManagedHandle *)f, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
-            ju();
+            InitializeDefaultAppDomain();
         }
     }
 
